@@ -66,9 +66,14 @@ public class Preferences {
 	public void Reset()
 	{
 		// DeleteAll clears every PlayerPrefs key the game has stored, not only the ones listed
-		// here.
+		// here. Load keeps the current field values for missing keys, so they go back to the
+		// defaults first.
 		PlayerPrefs.DeleteAll();
 		PlayerPrefs.Save();
+		_text = "Player";
+		_player = _unlock = _playCount = 0;
+		_date = null;
+		_check = _rateUs = 1;
 		Load();
 	}
 
