@@ -70,7 +70,7 @@ namespace UnityEngine {
 		internal double due;
 
 		internal void Step () {
-			if (!owner || invoke == null && !owner.gameObject.activeInHierarchy || !steps.MoveNext ())
+			if (!owner || !steps.MoveNext ())
 				Engine.routines.Remove (this);
 			else
 				due = (invoke == null ? Engine.time : due) + ((steps.Current as WaitForSeconds)?.seconds ?? 0);
@@ -158,8 +158,10 @@ namespace UnityEngine {
 		public bool activeSelf => active;
 		public bool activeInHierarchy => active && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
 
+		// Deactivating ends the coroutines of the behaviours that it makes inactive.
 		public void SetActive (bool value) {
 			active = value;
+			Engine.routines.RemoveAll (r => r.invoke == null && !r.owner.gameObject.activeInHierarchy);
 			Engine.Wake ();
 		}
 
@@ -377,7 +379,7 @@ namespace UnityEngine {
 		static Dictionary<string, string> Prefs {
 			get {
 				if (prefs == null)
-					prefs = File.Exists (file) ? File.ReadAllLines (file).Select (l => l.Split ('\t')).ToDictionary (p => p [0], p => p [1]) : new Dictionary<string, string> ();
+					prefs = File.Exists (file) ? File.ReadAllLines (file).Select (l => l.Split ('\t', 2)).ToDictionary (p => p [0], p => p [1]) : new Dictionary<string, string> ();
 				return prefs;
 			}
 		}
