@@ -180,12 +180,15 @@ public class FlagSnatching : MonoBehaviour {
 						Destroy (other.transform.FindChild ("Flag"));
 						Debug.Log ("It's the time to snatch: ");
 					}
+					// The car that lost the flag is blocked too, so its own handler for this contact
+					// does not take it back.
+					other.gameObject.GetComponent<FlagSnatching> ().check = false;
 				}
 			}
 
 			if (gameObject.tag == "RaceCars" && gameObject.transform.FindChild ("Flag") && (intValue != 0) && other.gameObject.tag == "RaceCars") {
 				other.gameObject.GetComponent<FlagSnatching> ().intValue = 0;
-				other.gameObject.GetComponent<FlagSnatching> ().intValue = 0;
+				other.gameObject.GetComponent<FlagSnatching> ().txtValue = 0;
 			}
 		}
 

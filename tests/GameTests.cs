@@ -161,6 +161,9 @@ public class GameTests {
 		Assert.True (Holds ("me"));
 		Assert.False (Holds ("ai1"));
 		Assert.False (gm.flagLost.activeSelf);
+		// The holder's own handler runs last here: the car that lost the flag does not take it back.
+		Run ("wait 3.1", "hit me ai2");
+		Assert.True (Holds ("ai2"));
 	}
 
 	[Fact]
