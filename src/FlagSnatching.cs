@@ -103,13 +103,8 @@ public class FlagSnatching : MonoBehaviour {
 		} else {
 			
 			miniFlag.SetActive (false);
-			txtValue = txtValue;
-			int tmp1 = (int)txtValue;
-			txtTimer.text = tmp1.ToString ();
-
-			getPoints = getPoints;
-			int tmp2 = (int)getPoints;
-			points.text = tmp2.ToString ();
+			txtTimer.text = ((int)txtValue).ToString ();
+			points.text = ((int)getPoints).ToString ();
 		}
 
 		// An AI car holding the flag follows waypoints; one without it chases the player.
@@ -119,7 +114,7 @@ public class FlagSnatching : MonoBehaviour {
 			}
 			if (!gameObject.transform.FindChild ("Flag")) {
 				GetComponent<RCC_AICarController>()._AIType = RCC_AICarController.AIType.ChasePlayer;
-;			}
+			}
 		}
 	}
 
@@ -132,7 +127,7 @@ public class FlagSnatching : MonoBehaviour {
 			col.gameObject.transform.position = flagPosition.transform.position;
 		}
 		if (col.gameObject.tag == "Negative") {
-			transform.localScale = new Vector3 (1f, 1f, 1f);
+			transform.localScale = Vector3.one;
 		}
 
 		if (col.gameObject.tag == "Positive") {
@@ -197,10 +192,10 @@ public class FlagSnatching : MonoBehaviour {
 		StartCoroutine(WaitInCollision(gameObject));
 	}
 
-	System.Collections.IEnumerator WaitInCollision(GameObject other){
+	System.Collections.IEnumerator WaitInCollision(GameObject car){
 		yield return new WaitForSeconds (3f);
 
-		other.GetComponent<FlagSnatching> ().check = false;
+		car.GetComponent<FlagSnatching> ().check = false;
 		check = true;
 
 	}
