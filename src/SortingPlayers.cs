@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using System;
 using System.Collections.Generic;
 
 /// <summary>
@@ -13,8 +12,6 @@ public class SortingPlayers : MonoBehaviour {
 	public List<PlayerInfo> playersInfo = new List<PlayerInfo> ();
 
 	public Transform[] players;
-
-	static Comparison<PlayerInfo> fx;
 
 	// Use this for initialization
 	void Start () {
