@@ -40,7 +40,7 @@ public class FlagPositioning : MonoBehaviour {
 	void FlagSizePosition(){
 
 		flag.transform.localScale = new Vector3 (0.4f,0.4f,0.4f);
-		flag.transform.localRotation = Quaternion.Euler (0, 0, 0);
+		flag.transform.localRotation = Quaternion.identity;
 	}
 	
 	// Update is called once per frame
