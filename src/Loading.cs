@@ -8,17 +8,17 @@ public class Loading : MonoBehaviour {
 	private AsyncOperation async;
 
 	void Start () {
-		InvokeRepeating ("MyFunction",0.1f,0.1f);
+		InvokeRepeating ("FillLoadingBar",0.1f,0.1f);
 			
 	}
 
-	void MyFunction(){
+	void FillLoadingBar(){
 		// Adds 0.1 every 0.1 s, so the bar fills after about ten ticks before GamePlay loads.
 		load.fillAmount += 0.1f;
 		if (load.fillAmount >= 1) {
 			LevelSelection.startDialog ();
 			Application.LoadLevel ("GamePlay");
-			CancelInvoke ("MyFunction");
+			CancelInvoke ("FillLoadingBar");
 		}
 	}
 
