@@ -352,10 +352,9 @@ public class ZalrefenSdk : MonoBehaviour {
 	/// hidden first so it does not cover the promo.
 	/// </summary>
 	bool showZalrefenInterstitial(){
-		bool success = true;
 		HideBanner ();
 		crossPromo.showZalrefenAds ();
-		return success;
+		return true;
 	}
 	#endregion
 
@@ -383,8 +382,7 @@ public class ZalrefenSdk : MonoBehaviour {
 	/// the next call has one loading.
 	/// </summary>
 	bool ShowAdmobInterstitial(){
-		bool success = true;
-		success = adMob.ShowInterstitial ();
+		bool success = adMob.ShowInterstitial ();
 		adMob.RequestInterstitial (admobInterstitialID);
 		return success;
 	}
@@ -453,7 +451,7 @@ public class ZalrefenSdk : MonoBehaviour {
 
 	#region AdColony
 	public void initializeAdColony(){
-		AdColony.OnVideoFinished = OnAdColongVideoFinished;
+		AdColony.OnVideoFinished = OnAdColonyVideoFinished;
 		AdColony.Configure("version:" + Application.version + ",store:" + store, adColonyAppID, new string[]{adColonyZoneID});
 		Debug.Log ("AdColony Configured");
 	}
@@ -476,7 +474,7 @@ public class ZalrefenSdk : MonoBehaviour {
 		return success;
 	}	
 
-	private void OnAdColongVideoFinished(bool ad_was_shown){
+	private void OnAdColonyVideoFinished(bool ad_was_shown){
 		Debug.Log ("AdColony: On Video Finished");
 	}
 	#endregion
