@@ -8,7 +8,7 @@ public class Preferences {
 
 	private static Preferences _instance;
 
-	private string _text = "Player";
+	private string _playerName = "Player";
 	private int _player;
 
 	private int _unlock;
@@ -42,7 +42,7 @@ public class Preferences {
 	{
 		// The current field values are the defaults for keys not yet saved. On a fresh install the
 		// name is "Player", and Check and RateUs are 1.
-		_text = PlayerPrefs.GetString ("TrainName", _text);
+		_playerName = PlayerPrefs.GetString ("TrainName", _playerName);
 		_player = PlayerPrefs.GetInt ("Player", _player);
 		_unlock = PlayerPrefs.GetInt ("Unlock", _unlock);
 		_date = PlayerPrefs.GetString ("DateTime", _date);
@@ -53,7 +53,7 @@ public class Preferences {
 
 	void Save()
 	{
-		PlayerPrefs.SetString("TrainName", _text);
+		PlayerPrefs.SetString("TrainName", _playerName);
 		PlayerPrefs.SetInt ("Player",_player);
 		PlayerPrefs.SetInt ("Unlock",_unlock);
 		PlayerPrefs.SetString ("DateTime",_date);
@@ -70,7 +70,7 @@ public class Preferences {
 		// defaults first.
 		PlayerPrefs.DeleteAll();
 		PlayerPrefs.Save();
-		_text = "Player";
+		_playerName = "Player";
 		_player = _unlock = _playCount = 0;
 		_date = null;
 		_check = _rateUs = 1;
@@ -81,11 +81,11 @@ public class Preferences {
 	{
 		get
 		{
-			return _text;
+			return _playerName;
 		}
 		set
 		{
-			_text = value;
+			_playerName = value;
 			Save();
 		}
 	}
